@@ -1,0 +1,315 @@
+/*
+ * Shows the text passed in from the speech window beside its translation. The constructor fills
+ * the left box, and Window_Loaded cleans the text and starts a worker thread running Subsection.
+ * Subsection cuts the text into chunks of at most 80 characters and calls GetTransResult once per
+ * chunk, in order, handing each chunk over through the otext field. Each call appends the reply to
+ * textstr and redraws the right box through the dispatcher. Save writes the right box to a
+ * timestamped file, and Back and Close abort the worker.
+ */
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+
+namespace DRABEVIK
+{
+    /// <summary>
+    /// TransWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class TransWindow : Window
+    {
+        /// <summary>
+        /// Window that Back shows again after this one closes.
+        /// </summary>
+        STTWindow sTTWindow;
+        /// <summary>
+        /// Raw text from the caller; Window_Loaded strips its line breaks and trims it before it is
+        /// chunked.
+        /// </summary>
+        string str;
+        /// <summary>
+        /// Worker running Subsection; stays null when the text is empty, and Back and Close set it
+        /// to null after aborting it.
+        /// </summary>
+        Thread th = null;
+        public TransWindow(STTWindow sTTWindow,string str)
+        {
+            InitializeComponent();
+            this.sTTWindow = sTTWindow;
+            this.str = str;
+            // Only the parameter is cleaned here, so the left box shows the text without line
+            // breaks while the str field keeps them until Window_Loaded.
+            str = str.Replace("\n", "").Replace("\r", "");
+
+            // When the source code is "cmn-Hans-CN" and the ResourseUtils language index is 2, the
+            // shared source setting is changed in place to "cmn-Hant-TW"; GetTransResult puts this
+            // setting into every request URL.
+            if (Param.InitialLanguage.GoogleTrans == "cmn-Hans-CN")
+            {
+                if (Param.ResourseUtils.getInstance().CurLanguage == 2)
+                {
+                    Param.InitialLanguage.GoogleTrans = "cmn-Hant-TW";
+                }
+            }
+            FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Originaltext") + "：\n" + str))) { LineHeight = 30 };//限制行间距
+            originalRich.Document = mFlowDoc;
+
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            str = str.Replace("\n", "").Replace("\r", "");
+            str = str.Trim();
+            // Empty or all-whitespace text sends no request and shows the Translationerror text
+            // instead.
+            if (string.IsNullOrEmpty(str))
+            {
+                transRich.Dispatcher.Invoke(new Action(() => {
+                   
+                    FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Translation") + "：\n   " + Param.ResourseUtils.FindResourceKey("Translationerror")))) { LineHeight = 30 };//限制行间距
+                    transRich.Document = mFlowDoc;
+                
+                }));
+            }
+            else
+            {
+                // The blocking HTTP calls run off the UI thread, so the window keeps responding;
+                // results come back through ShowResult.
+                th = new Thread(Subsection);
+                th.Start();
+            }
+        }
+
+
+
+        /// <summary>
+        /// Translated text gathered so far: each chunk's reply is appended, a network failure
+        /// replaces it with the Networkexception text, and SaveBtn_Click only tests it for
+        /// emptiness.
+        /// </summary>
+        string textstr = string.Empty;
+        private void Subsection()
+        {
+            int length = str.Length;
+            int charle = 80;
+            if (length <= charle)
+            {
+                otext = str;
+                GetTransResult();
+                
+            }
+            else
+            {
+                // Example: 200 characters give count 3, so the loop sends [0,80) and [80,160) and
+                // the last call sends the 40 characters from 160; with exactly 160 characters
+                // count is 2 and the tail chunk is a full 80.
+                int i, count = (int)Math.Ceiling((double)length / charle);
+                string stext;
+                for (i = 0; i < count - 1; i++)
+                {
+                    stext = str.Substring(i * charle, charle);
+                    otext = stext;
+                    GetTransResult();
+                }
+                stext = str.Substring(i * charle, str.Length - i * charle);
+                otext = stext;
+                GetTransResult();
+            }
+        }
+        /// <summary>
+        /// otext holds the chunk GetTransResult sends next; rtext holds that chunk's reply.
+        /// </summary>
+        string otext=string.Empty;
+        string rtext=string.Empty;
+    
+        /// <summary>
+        /// Posts otext with the source and target language codes in the query string, reads the Msg
+        /// field of the JSON reply, appends it to textstr and redraws.
+        /// </summary>
+        private void GetTransResult()
+        {
+
+            string retString = string.Empty;
+            var url = "http://translate.example/Translate/Handler.ashx?action=getTransRes&sign=YOUR_SIGN&time=1514425625&slang=" + Param.InitialLanguage.GoogleTrans + "&alang=" + Param.TransLanguage.TraLanguage;
+            Console.WriteLine("{0}", url);
+            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            request.Timeout = 30000;
+            try
+            {
+                StringBuilder builder = new StringBuilder();
+                // The body is "&text=" followed by the percent-encoded chunk, so "a b" is sent as
+                // "&text=a%20b".
+                builder.Append("&");
+                builder.AppendFormat("text={0}", Uri.EscapeDataString(otext));
+                //构造一个Post请求的实体主体
+                byte[] postData = Encoding.UTF8.GetBytes(builder.ToString());
+                // ContentLength must be set to the UTF-8 byte count before the request stream is
+                // opened.
+                request.ContentLength = postData.Length;
+                using (Stream writer = request.GetRequestStream())
+                {
+                    //把构造好的Post请求的实体主体放到请求流中
+                    writer.Write(postData, 0, postData.Length);
+                    writer.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("{0}", ex.Message);
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("{0}", ex.Message);
+                // On a failed response the accumulated text is replaced by the error message;
+                // Subsection still goes on to later chunks, whose replies are appended after it.
+                textstr = Param.ResourseUtils.FindResourceKey("Networkexception");
+                ShowResult();
+                return;
+            }
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                retString = reader.ReadToEnd();
+            }
+            try
+            {
+                JObject jObject = (JObject)JsonConvert.DeserializeObject(retString);
+
+                // A reply that is not a JSON object, or has no Msg, throws here, and the catch
+                // calls this method again with the same otext.
+                rtext= jObject["Msg"].ToString() ;
+                Console.WriteLine(">>>{0}", rtext);
+                
+                textstr += rtext;
+                ShowResult();
+            }
+            catch(Exception ex)
+            {
+                Console.WriteLine("{0}", ex.Message);
+                GetTransResult();
+            }
+            
+           
+
+        }
+        /// <summary>
+        /// Rebuilds the whole right-hand document from textstr on every call; Dispatcher.Invoke is
+        /// needed because it runs on the worker thread, and it blocks that thread until the UI
+        /// thread has drawn.
+        /// </summary>
+        private void ShowResult()
+    {
+
+        Console.WriteLine("---{0}", textstr);
+        transRich.Dispatcher.Invoke(new Action(() => {
+          
+
+            FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Translation") + "：\n    " + textstr))) { LineHeight = 30 };//限制行间距
+            transRich.Document = mFlowDoc;
+
+        }));
+    }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            // Stops the worker before Environment.Exit ends the whole process, not just this
+            // window.
+            if (th != null)
+            {
+                th.Abort();
+                th = null;
+            }
+            Environment.Exit(Environment.ExitCode);
+        }
+
+        private void Window_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+                this.DragMove();
+            }
+        }
+
+        private void BackBtn_Click(object sender, RoutedEventArgs e)
+        {
+            // Closes only this window and shows the speech window again; the worker is then
+            // aborted, so no further chunks are sent or drawn.
+            this.Close();
+            sTTWindow.Show();
+            if (th != null)
+            {
+                th.Abort();
+                th = null;
+            }
+        }
+
+        private void PartMin_Click(object sender, RoutedEventArgs e)
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        private void SaveBtn_Click(object sender, RoutedEventArgs e)
+        {
+            // Nothing is saved until at least one chunk has returned or the error text has been
+            // set.
+            if (string.IsNullOrEmpty(textstr)) return;
+            TextRange text = new TextRange(transRich.Document.ContentStart, transRich.Document.ContentEnd);
+            // Drops the first three characters of the displayed text, then removes line breaks,
+            // trims, and indents the rest by four spaces.
+            string vs=text.Text.Substring(3, text.Text.Length - 3);
+            vs = vs.Replace("\n", "");
+            vs = vs.Trim();
+            vs = "    " + vs;
+            if (!Directory.Exists(Param.FilePath.TextPath))
+            {
+                Directory.CreateDirectory(Param.FilePath.TextPath);
+            }
+            string strPath;
+            string lang = Param.TransLanguage.TraLanguage;
+            // The last two characters of the target language code go into the file name and choose
+            // the writer below.
+            lang = lang.Substring(lang.Length - 2);
+            // The name is "TransLate", a 14-digit yyyyMMddHHmmss timestamp, the two letters and
+            // ".txt", inside TextPath, which is created above if missing.
+            strPath = Param.FilePath.TextPath + "\\TransLate" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + lang + ".txt";
+            MessageBoxResult mr;
+            // Codes containing "CN" append as UTF-8 with a byte order mark; the others use
+            // StreamWriter's default UTF-8 without one and overwrite the file.
+            if (lang.Contains("CN"))
+            {
+                using (StreamWriter StreamWriter = new StreamWriter(strPath, true, Encoding.UTF8))
+                {
+                    StreamWriter.WriteLine(vs);
+                    StreamWriter.Close();
+                    
+                }
+            }
+            else
+            {
+                using (StreamWriter StreamWriter = new StreamWriter(strPath))
+                {
+                    StreamWriter.WriteLine(vs);
+                    StreamWriter.Close();
+                }
+            }          
+                mr = MessageBox.Show("保存成功", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+        }
+
+        
+
+    }
+}
