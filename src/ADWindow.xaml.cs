@@ -41,7 +41,7 @@ namespace DRABEVIK
             string veni = HelpUid.UUID().Replace("-", "").Substring(8);
 
             //访问接口
-            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create("http://license.example:8008/RecrodHandler.ashx?action=QueryMac");
+            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.LicenseServer + "/RecrodHandler.ashx?action=QueryMac");
             veniheq.Method = "Post";
             veniheq.ContentType = "application/x-www-form-urlencoded";
             string veniuty = "&version=" + HelpUid.VersionType + "&mac=" + veni;
@@ -79,7 +79,7 @@ namespace DRABEVIK
             string veni = HelpUid.UUID().Replace("-", "").Substring(8);
 
             //访问接口
-            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create("http://license.example:8008/RecrodHandler.ashx?action=InsertMacTx");
+            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.LicenseServer + "/RecrodHandler.ashx?action=InsertMacTx");
             veniheq.Method = "Post";
             veniheq.ContentType = "application/x-www-form-urlencoded";
             string veniuty = "&mac=" + veni + "&version=" + HelpUid.VersionType;

@@ -72,7 +72,7 @@ namespace DRABEVIK
         {
             string result = "";
             //访问接口
-            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create("http://license.example:8008/RecrodHandler.ashx?action=QueryVersion");
+            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.LicenseServer + "/RecrodHandler.ashx?action=QueryVersion");
             veniheq.Method = "Post";
             veniheq.ContentType = "application/x-www-form-urlencoded";
             string veniuty = "&serial=" + serial + "&version=" + HelpUid.VersionType;
@@ -111,7 +111,7 @@ namespace DRABEVIK
             string veni = HelpUid.UUID();
 
             //访问接口
-            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create("http://license.example:8008/RecrodHandler.ashx?action=Bind");
+            HttpWebRequest veniheq = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.LicenseServer + "/RecrodHandler.ashx?action=Bind");
             veniheq.Method = "Post";
             veniheq.ContentType = "application/x-www-form-urlencoded";
             string veniuty = "&serial=" + serial + "&version=" + HelpUid.VersionType + "&device=" + veni + "&type=pc";

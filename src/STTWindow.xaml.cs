@@ -734,7 +734,7 @@ namespace DRABEVIK
 				iniFileUtils.WriteString(UserIniSec, UserIniPSE_PC, PSE_PC);
 			}
 
-			string url = "http://203.0.113.10:10487/login/account2?account=" + PSE_PC + "&companyType=PCSTT";
+			string url = Properties.Settings.Default.SummaryServer + "/login/account2?account=" + PSE_PC + "&companyType=PCSTT";
 			Console.WriteLine($"{url}");
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.Method = "Get";
@@ -777,7 +777,7 @@ namespace DRABEVIK
 		{
 			string result = string.Empty;
 			//接口地址
-			string url = "http://203.0.113.10:10487/AI/VIPSumUpLg";
+			string url = Properties.Settings.Default.SummaryServer + "/AI/VIPSumUpLg";
 
 			Dictionary<string, string> paramDic = new Dictionary<string, string>();
 			string path = string.Empty;
@@ -865,7 +865,7 @@ namespace DRABEVIK
 		{
 			string responseString = string.Empty;
 			//接口地址
-			string strUrl = "http://203.0.113.10:10487/AI/VIPSumUpLg";
+			string strUrl = Properties.Settings.Default.SummaryServer + "/AI/VIPSumUpLg";
 
 			Dictionary<string, string> paramDic = new Dictionary<string, string>();
 			string pahfname;

@@ -19,24 +19,8 @@ namespace DRABEVIK
     /// </summary>
     public partial class TransWindow : Window
     {
-        
-        STTWindow sTTWindow;
-        Thread th = null;
-        string str;
-        string textstr = string.Empty;
         int charle = 180;
         CancellationTokenSource cts = null;
-        public TransWindow(STTWindow sTTWindow, string str)
-        {
-            InitializeComponent();
-            this.sTTWindow = sTTWindow;
-            this.str = str;
-            // This cleans the parameter, not the field. The field keeps its line breaks until
-            // Window_Loaded cleans it again.
-            str = str.Replace("\n", "").Replace("\r","");
-            FlowDocument flowDocument = new FlowDocument(new Paragraph(new Run(ResourseUtils.FindResourceKey("Originaltext") + "：\n" + str))) { LineHeight = 30 };
-            originalRich.Document = flowDocument;
-        }
 
         private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -1166,7 +1150,7 @@ namespace DRABEVIK
         {
             // The language values are appended without escaping, so they must already be safe in a
             // query string. The URL is built once per translation run.
-            return "http://translate.example/Translate/Handler.ashx?action=getTransRes&sign=YOUR_SIGN&time=1514425625&slang=" + InitialLanguage.GoogleTrans + "&alang=" + TransLanguage.TraLanguage + "";
+            return Properties.Settings.Default.TranslateServer + "/Translate/Handler.ashx?action=getTransRes&sign=YOUR_SIGN&time=1514425625&slang=" + InitialLanguage.GoogleTrans + "&alang=" + TransLanguage.TraLanguage + "";
         }
 
         /// <summary>

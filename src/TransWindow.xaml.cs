@@ -1,10 +1,9 @@
 /*
  * Shows the text passed in from the speech window beside its translation. The constructor fills
- * the left box, and Window_Loaded cleans the text and starts a worker thread running Subsection.
- * Subsection cuts the text into chunks of at most 80 characters and calls GetTransResult once per
- * chunk, in order, handing each chunk over through the otext field. Each call appends the reply to
- * textstr and redraws the right box through the dispatcher. Save writes the right box to a
- * timestamped file, and Back and Close abort the worker.
+ * the left box; Window_Loaded, Close, Back and Save are in TransWindow.2.xaml.cs. Subsection cuts
+ * the text into chunks of at most 80 characters and calls GetTransResult once per chunk, in order,
+ * handing each chunk over through the otext field. Each call appends the reply to textstr and
+ * redraws the right box through the dispatcher.
  */
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -64,36 +63,9 @@ namespace DRABEVIK
 
         }
 
-        private void Window_Loaded(object sender, RoutedEventArgs e)
-        {
-            str = str.Replace("\n", "").Replace("\r", "");
-            str = str.Trim();
-            // Empty or all-whitespace text sends no request and shows the Translationerror text
-            // instead.
-            if (string.IsNullOrEmpty(str))
-            {
-                transRich.Dispatcher.Invoke(new Action(() => {
-                   
-                    FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Translation") + "：\n   " + Param.ResourseUtils.FindResourceKey("Translationerror")))) { LineHeight = 30 };//限制行间距
-                    transRich.Document = mFlowDoc;
-                
-                }));
-            }
-            else
-            {
-                // The blocking HTTP calls run off the UI thread, so the window keeps responding;
-                // results come back through ShowResult.
-                th = new Thread(Subsection);
-                th.Start();
-            }
-        }
-
-
-
         /// <summary>
-        /// Translated text gathered so far: each chunk's reply is appended, a network failure
-        /// replaces it with the Networkexception text, and SaveBtn_Click only tests it for
-        /// emptiness.
+        /// Translated text gathered so far: each chunk's reply is appended, and a network failure
+        /// replaces it with the Networkexception text.
         /// </summary>
         string textstr = string.Empty;
         private void Subsection()
@@ -138,7 +110,7 @@ namespace DRABEVIK
         {
 
             string retString = string.Empty;
-            var url = "http://translate.example/Translate/Handler.ashx?action=getTransRes&sign=YOUR_SIGN&time=1514425625&slang=" + Param.InitialLanguage.GoogleTrans + "&alang=" + Param.TransLanguage.TraLanguage;
+            var url = Properties.Settings.Default.TranslateServer + "/Translate/Handler.ashx?action=getTransRes&sign=YOUR_SIGN&time=1514425625&slang=" + Param.InitialLanguage.GoogleTrans + "&alang=" + Param.TransLanguage.TraLanguage;
             Console.WriteLine("{0}", url);
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
             request.Method = "POST";
@@ -224,90 +196,6 @@ namespace DRABEVIK
         }));
     }
 
-        private void Close_Click(object sender, RoutedEventArgs e)
-        {
-            // Stops the worker before Environment.Exit ends the whole process, not just this
-            // window.
-            if (th != null)
-            {
-                th.Abort();
-                th = null;
-            }
-            Environment.Exit(Environment.ExitCode);
-        }
-
-        private void Window_MouseDown(object sender, MouseButtonEventArgs e)
-        {
-            if (e.LeftButton == MouseButtonState.Pressed)
-            {
-                this.DragMove();
-            }
-        }
-
-        private void BackBtn_Click(object sender, RoutedEventArgs e)
-        {
-            // Closes only this window and shows the speech window again; the worker is then
-            // aborted, so no further chunks are sent or drawn.
-            this.Close();
-            sTTWindow.Show();
-            if (th != null)
-            {
-                th.Abort();
-                th = null;
-            }
-        }
-
-        private void PartMin_Click(object sender, RoutedEventArgs e)
-        {
-            this.WindowState = WindowState.Minimized;
-        }
-
-        private void SaveBtn_Click(object sender, RoutedEventArgs e)
-        {
-            // Nothing is saved until at least one chunk has returned or the error text has been
-            // set.
-            if (string.IsNullOrEmpty(textstr)) return;
-            TextRange text = new TextRange(transRich.Document.ContentStart, transRich.Document.ContentEnd);
-            // Drops the first three characters of the displayed text, then removes line breaks,
-            // trims, and indents the rest by four spaces.
-            string vs=text.Text.Substring(3, text.Text.Length - 3);
-            vs = vs.Replace("\n", "");
-            vs = vs.Trim();
-            vs = "    " + vs;
-            if (!Directory.Exists(Param.FilePath.TextPath))
-            {
-                Directory.CreateDirectory(Param.FilePath.TextPath);
-            }
-            string strPath;
-            string lang = Param.TransLanguage.TraLanguage;
-            // The last two characters of the target language code go into the file name and choose
-            // the writer below.
-            lang = lang.Substring(lang.Length - 2);
-            // The name is "TransLate", a 14-digit yyyyMMddHHmmss timestamp, the two letters and
-            // ".txt", inside TextPath, which is created above if missing.
-            strPath = Param.FilePath.TextPath + "\\TransLate" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + lang + ".txt";
-            MessageBoxResult mr;
-            // Codes containing "CN" append as UTF-8 with a byte order mark; the others use
-            // StreamWriter's default UTF-8 without one and overwrite the file.
-            if (lang.Contains("CN"))
-            {
-                using (StreamWriter StreamWriter = new StreamWriter(strPath, true, Encoding.UTF8))
-                {
-                    StreamWriter.WriteLine(vs);
-                    StreamWriter.Close();
-                    
-                }
-            }
-            else
-            {
-                using (StreamWriter StreamWriter = new StreamWriter(strPath))
-                {
-                    StreamWriter.WriteLine(vs);
-                    StreamWriter.Close();
-                }
-            }          
-                mr = MessageBox.Show("保存成功", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
-        }
 
         
 

@@ -18,7 +18,7 @@ namespace DRABEVIK.Tool
         {
             string jsonStr = null;
             string code = null;
-           string url = "http://license.example:8008/Handler.ashx?action=DevStc&dev=1";
+           string url = Properties.Settings.Default.LicenseServer + "/Handler.ashx?action=DevStc&dev=1";
 
             Console.WriteLine("Source = {0}", url);
             try
