@@ -113,7 +113,7 @@ namespace DRABEVIK
 
         private void MediaElement_MediaEnded(object sender, RoutedEventArgs e)
         {
-            mediaElement.Position = mediaElement.Position.Add(TimeSpan.FromMilliseconds(1));
+            mediaElement.Position = TimeSpan.FromMilliseconds(1);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace DRABEVIK
             foreach (Process process in Process.GetProcessesByName(currentProcess.ProcessName))
             {
                 //进程ID不同
-                if (process.Id != currentProcess.Id && Assembly.GetExecutingAssembly().Location == currentProcess.MainModule.FileName)
+                if (process.Id != currentProcess.Id && Assembly.GetExecutingAssembly().Location == process.MainModule.FileName)
                 {
                     //返回 和当前进程匹配的进程
                     return process;

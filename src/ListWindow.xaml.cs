@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -16,10 +17,10 @@ namespace DRABEVIK
     {
         public ObservableCollection<FileList> usersss = new ObservableCollection<FileList>();
         /// <summary>
-        /// Built with the list window, so MainWindow's constructor runs here: activation check,
-        /// token loading and worker start.
+        /// The main window the program already holds (hidden while this list shows); Back shows it
+        /// again.
         /// </summary>
-        MainWindow backWindow = new MainWindow();
+        MainWindow backWindow = Application.Current.Windows.OfType<MainWindow>().First();
         string filkename = "";
         public ListWindow()
         {

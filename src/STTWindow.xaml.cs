@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Security.Cryptography;
@@ -162,11 +163,11 @@ namespace DRABEVIK
 			iniFileUtils.WriteInteger(UserIniSec, UserIniTime, itimecount);
 
 			// For 3725 s: hours 1, minutes 62.08 % 60 → 2, seconds 5, giving "01:02:05". The
-			// seconds value is a double, so "00" rounds it rather than truncating.
+			// seconds are truncated like the hours and minutes, so 59.6 s shows "00:00:59".
 			totalTimeLabel.Content = string.Format("{0:00}:{1:00}:{2:00}",
 				(int)(timeCount / 3600),
 				(int)(((timeCount / 60) < 60) ? (int)(timeCount / 60) : ((timeCount / 60) % 60)),
-				(timeCount % 60));
+				(int)(timeCount % 60));
 		}
 
 
@@ -185,16 +186,17 @@ namespace DRABEVIK
 
 		private void Timer_tick(object sender, EventArgs e)
 		{
-			// Setting Value raises Slider_ValueChanged, which seeks the media to this position.
-			// Every slider change is a seek, whether it comes from the user, this tick or
-			// MediaEnded.
+			// The handler is detached while the tick moves the slider, so only the user's and
+			// MediaEnded's changes seek the media.
+			sliderPosition.ValueChanged -= Slider_ValueChanged;
 			sliderPosition.Value = mediaElement.Position.TotalSeconds;
+			sliderPosition.ValueChanged += Slider_ValueChanged;
 
 			timeCount = mediaElement.Position.TotalSeconds;
 			propessLabel.Content = string.Format("{0:00}:{1:00}:{2:00}",
 					(int)(timeCount / 3600),
 					(int)(((timeCount / 60) < 60) ? (int)(timeCount / 60) : ((timeCount / 60) % 60)),
-				   (timeCount % 60));
+				   (int)(timeCount % 60));
 		}
 
 		private void PlayBtn_Click(object sender, RoutedEventArgs e)
@@ -318,8 +320,9 @@ namespace DRABEVIK
 			private STTWindow sTTWindow;
 			private readonly int y;
 
-			public ThreadTest(int z)
+			public ThreadTest(STTWindow sTTWindow, int z)
 			{
+				this.sTTWindow = sTTWindow;
 				y = z;
 			}
 
@@ -384,7 +387,7 @@ namespace DRABEVIK
 				displaystr = displaystr + l;
 			}
 
-			ShowRichText(displaystr);
+			ShowRichText(displaystr, false);
 
 			count.Signal();
 		}
@@ -392,9 +395,10 @@ namespace DRABEVIK
 
 		/// <summary>
 		/// Called from worker tasks and from the UI thread. Invoke waits for its delegate, so a
-		/// background caller stays blocked until the message box inside it is dismissed.
+		/// background caller stays blocked until the message box inside it is dismissed. The
+		/// per-segment calls pass done = false, which shows the text without the message box.
 		/// </summary>
-		private void ShowRichText(string text)
+		private void ShowRichText(string text, bool done = true)
 		{
 			this.Dispatcher.BeginInvoke(new Action(() =>
 			{
@@ -425,7 +429,10 @@ namespace DRABEVIK
 				{
 					this.richTextBox1.IsReadOnly = false;
 				}));
-				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Texttranslationcompleted"));
+				if (done)
+				{
+					System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Texttranslationcompleted"));
+				}
 				this.Dispatcher.BeginInvoke(new Action(() =>
 				{
 					SummaryBtn.IsEnabled = true;
@@ -537,7 +544,7 @@ namespace DRABEVIK
 
 									displaystr = displaystr + s;
 								}
-								ShowRichText(displaystr);
+								ShowRichText(displaystr, false);
 
 							}
 						}
@@ -616,12 +623,12 @@ namespace DRABEVIK
 			}
 			if (state == 0)
 			{
-				MainWindow mw = new MainWindow();
+				MainWindow mw = Application.Current.Windows.OfType<MainWindow>().First();
 				mw.Show();
 			}
 			else
 			{
-				MainWindow mw = new MainWindow();
+				MainWindow mw = Application.Current.Windows.OfType<MainWindow>().First();
 				mw.Show();
 			}
 			this.Close();
@@ -718,6 +725,7 @@ namespace DRABEVIK
 			string temstr = textrange.Text.Trim();
 			if (string.IsNullOrEmpty(temstr))
 			{
+				SummaryEnd();
 				return stream;
 			}
 
@@ -761,15 +769,25 @@ namespace DRABEVIK
 					else
 					{
 						System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Unknownerror7"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
+						SummaryEnd();
 					}
 				}
 			}
 			catch (Exception ee)
 			{
 				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Unknownerror7"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
+				SummaryEnd();
 				stream = ee.Message;
 			}
 			return stream;
+		}
+
+		// 摘要请求结束（成功或失败）后收起等待提示，按钮恢复可用，可再次摘要
+		private void SummaryEnd()
+		{
+			SummaryLoading.Visibility = Visibility.Collapsed;
+			transBtn.IsEnabled = true;
+			SummaryBtn.IsEnabled = true;
 		}
 
 
@@ -856,6 +874,7 @@ namespace DRABEVIK
 				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Unknownerror7"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
 				responseString = "500";
 			}
+			SummaryEnd();
 			return responseString;
 
 		}

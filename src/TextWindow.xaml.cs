@@ -68,20 +68,19 @@ namespace DRABEVIK
             // Nothing is written and no message appears unless the file still exists.
             if (System.IO.File.Exists(textpath))
             {
-                // The file is deleted before the text is checked. An editor that is empty after
-                // trimming returns here, leaving the transcript removed.
-                System.IO.File.Delete(textpath);
-
                 // Save RichTextBox content to a file
                 TextRange textRange = new TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd);
                 // Trim object
                 string RTB = textRange.Text.Trim();
 
+                // An editor that is empty after trimming returns here and leaves the file as it
+                // was; only text that will be written replaces it.
                 if (string.IsNullOrEmpty(RTB))
                 {
                     return;
 
                 }
+                System.IO.File.Delete(textpath);
 
                 // Indents the first line by four spaces, e.g. "abc" becomes "    abc".
                 RTB = "    " + RTB;

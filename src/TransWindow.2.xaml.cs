@@ -96,6 +96,7 @@ namespace DRABEVIK
             if (lang.Contains("uk")) return "uk"; // 乌克兰语
             if (lang.Contains("el")) return "el"; // 希腊语
             if (lang.Contains("hu")) return "hu"; // 匈牙利语
+            if (lang.Contains("fil")) return "fil"; // 菲律宾语
             if (lang.Contains("fi")) return "fi"; // 芬兰语
             if (lang.Contains("et")) return "et"; // 爱沙尼亚语
             if (lang.Contains("ar")) return "ar"; // 阿拉伯语
@@ -104,7 +105,6 @@ namespace DRABEVIK
             if (lang.Contains("bn")) return "bn"; // 孟加拉语
             if (lang.Contains("id")) return "id"; // 印尼语
             if (lang.Contains("ms")) return "ms"; // 马来语
-            if (lang.Contains("fil")) return "fil"; // 菲律宾语
 
             return "en";
         }
@@ -1006,6 +1006,9 @@ namespace DRABEVIK
             // translation.
             string url = GetRequestUrl();
             int maxRetries = 3;
+            // GetTransResultAsync gives empty text or this network text on failure; any other reply
+            // is a translation, whatever words it holds.
+            string networkError = ResourseUtils.FindResourceKey("Networkexception") ?? "网络异常";
 
             // Segments are sent one at a time, in order, so the output order follows the source
             // order. The 150 ms pause after each segment spaces out the requests, and a cancelled
@@ -1022,8 +1025,8 @@ namespace DRABEVIK
                 string result = null;
                 // Each segment gets up to three attempts. The wait grows with the attempt count:
                 // 500 ms after the first failure, 1000 ms after the second, and none after the
-                // third. Only a non-empty reply without any of the three failure words ends the
-                // attempts early.
+                // third. Only a non-empty reply other than the network text ends the attempts
+                // early.
                 int retryCount = 0;
 
                 // 重试机制
@@ -1035,9 +1038,7 @@ namespace DRABEVIK
 
                         // 检查结果是否有效
                         if (!string.IsNullOrEmpty(result) &&
-                            !result.Contains("失败") &&
-                            !result.Contains("异常") &&
-                            !result.Contains("error"))
+                            result != networkError)
                         {
                             break; // 成功则退出重试
                         }
@@ -1065,8 +1066,7 @@ namespace DRABEVIK
 
                 // 处理翻译结果
                 if (!string.IsNullOrEmpty(result) &&
-                    !result.Contains("失败") &&
-                    !result.Contains("异常"))
+                    result != networkError)
                 {
                     // Successful replies are joined as they arrive. The separator is only added
                     // between segments, never after the last one.
@@ -1278,18 +1278,25 @@ namespace DRABEVIK
             {
                 try
                 {
-                    // 异步获取请求流
-                    using (Stream reqStream = await request.GetRequestStreamAsync())
+                    // Timeout applies only to synchronous calls, so the request is aborted when
+                    // the timeout passes or the token is cancelled.
+                    using (CancellationTokenSource timeout = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+                    using (timeout.Token.Register(request.Abort))
                     {
-                        await reqStream.WriteAsync(data, 0, data.Length, cancellationToken);
-                    }
-
-                    // 异步获取响应
-                    using (HttpWebResponse response = (HttpWebResponse)await request.GetResponseAsync())
-                    {
-                        using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                        timeout.CancelAfter(request.Timeout);
+                        // 异步获取请求流
+                        using (Stream reqStream = await request.GetRequestStreamAsync())
                         {
-                            return await reader.ReadToEndAsync();
+                            await reqStream.WriteAsync(data, 0, data.Length, cancellationToken);
+                        }
+
+                        // 异步获取响应
+                        using (HttpWebResponse response = (HttpWebResponse)await request.GetResponseAsync())
+                        {
+                            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                            {
+                                return await reader.ReadToEndAsync();
+                            }
                         }
                     }
                 }

@@ -101,6 +101,10 @@ namespace DRABEVIK
         /// </summary>
         string otext=string.Empty;
         string rtext=string.Empty;
+        /// <summary>
+        /// Unreadable replies to the current chunk so far; GetTransResult asks again at most 3 times.
+        /// </summary>
+        int retry = 0;
     
         /// <summary>
         /// Posts otext with the source and target language codes in the query string, reads the Msg
@@ -162,17 +166,26 @@ namespace DRABEVIK
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(retString);
 
                 // A reply that is not a JSON object, or has no Msg, throws here, and the catch
-                // calls this method again with the same otext.
+                // calls this method again with the same otext, up to 3 times.
                 rtext= jObject["Msg"].ToString() ;
                 Console.WriteLine(">>>{0}", rtext);
                 
+                retry = 0;
                 textstr += rtext;
                 ShowResult();
             }
             catch(Exception ex)
             {
                 Console.WriteLine("{0}", ex.Message);
-                GetTransResult();
+                if (retry++ < 3)
+                {
+                    GetTransResult();
+                    return;
+                }
+                // 仍无法读取时按网络异常显示，继续下一段
+                retry = 0;
+                textstr = Param.ResourseUtils.FindResourceKey("Networkexception");
+                ShowResult();
             }
             
            
