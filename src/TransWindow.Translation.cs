@@ -19,7 +19,7 @@ namespace DRABEVIK
     /// </summary>
     public partial class TransWindow : Window
     {
-        int charle = 180;
+        int segmentLength = 180;
         CancellationTokenSource cts = null;
 
         private async void Window_Loaded(object sender, RoutedEventArgs e)
@@ -238,7 +238,7 @@ namespace DRABEVIK
         /// <summary>
         /// 获取动态分段长度
         /// </summary>
-        private int GetDynamicCharle(string sourceLang)
+        private int GetDynamicSegmentLength(string sourceLang)
         {
             // The order matters: each code gets the first group that matches. Hungarian, Greek,
             // Arabic, Turkish and the South Asian codes fall through to 160. For example, "hu"
@@ -976,12 +976,12 @@ namespace DRABEVIK
         {
             // 获取动态分段长度
             string sourceLang = GetSourceLanguageCode();
-            int actualCharle = GetDynamicCharle(sourceLang);
+            int actualSegmentLength = GetDynamicSegmentLength(sourceLang);
 
-            Console.WriteLine($"源语言: {sourceLang}, 分段长度: {actualCharle}");
+            Console.WriteLine($"源语言: {sourceLang}, 分段长度: {actualSegmentLength}");
 
             // 使用智能分段
-            List<string> segments = GetSmartSegments(str, actualCharle);
+            List<string> segments = GetSmartSegments(str, actualSegmentLength);
 
             Console.WriteLine($"原文长度: {str.Length} 字符，分为 {segments.Count} 段");
 
@@ -1445,30 +1445,30 @@ namespace DRABEVIK
                 // The file name ends with the last two characters of TraLanguage. For example, a
                 // value ending in "CN" gives "CN", and a value shorter than two characters gives
                 // "trans".
-                string greek = tralanguage.Length >= 2 ? tralanguage.Substring(tralanguage.Length - 2) : "trans";
+                string suffix = tralanguage.Length >= 2 ? tralanguage.Substring(tralanguage.Length - 2) : "trans";
                 // The seconds-resolution timestamp keeps names unique unless two saves happen
                 // within the same second.
-                string filePath = FilePath.TextPath + "\\TransLate" + DateTime.Now.ToString("yyyyMMddHHmmss") + greek + ".txt";
+                string filePath = FilePath.TextPath + "\\TransLate" + DateTime.Now.ToString("yyyyMMddHHmmss") + suffix + ".txt";
 
                 // 根据语言类型保存文件
                 if (tralanguage.Contains("CN") || tralanguage.Contains("TW") || tralanguage.Contains("HK"))
                 {
                     // 中文编码
-                    using (StreamWriter L = new StreamWriter(filePath, true, Encoding.UTF8))
+                    using (StreamWriter sw = new StreamWriter(filePath, true, Encoding.UTF8))
                     {
                         // This branch writes UTF-8 with a byte order mark and appends to an
                         // existing file.
-                        L.WriteLine(all);
+                        sw.WriteLine(all);
                     }
                 }
                 else
                 {
                     // 其他语言
-                    using (StreamWriter L = new StreamWriter(filePath))
+                    using (StreamWriter sw = new StreamWriter(filePath))
                     {
                         // This branch writes UTF-8 without a byte order mark and overwrites any
                         // file of the same name.
-                        L.WriteLine(all);
+                        sw.WriteLine(all);
                     }
                 }
 

@@ -1,9 +1,9 @@
 /*
  * Shows the text passed in from the speech window beside its translation. The constructor fills
- * the left box; Window_Loaded, Close, Back and Save are in TransWindow.2.xaml.cs. Subsection cuts
- * the text into chunks of at most 80 characters and calls GetTransResult once per chunk, in order,
- * handing each chunk over through the otext field. Each call appends the reply to textstr and
- * redraws the right box through the dispatcher.
+ * the left box; Window_Loaded, Close, Back and Save are in TransWindow.Translation.cs. Subsection
+ * cuts the text into chunks of at most 80 characters and calls GetTransResult once per chunk, in
+ * order, handing each chunk over through the chunkText field. Each call appends the reply to
+ * resultText and redraws the right box through the dispatcher.
  */
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -67,14 +67,14 @@ namespace DRABEVIK
         /// Translated text gathered so far: each chunk's reply is appended, and a network failure
         /// replaces it with the Networkexception text.
         /// </summary>
-        string textstr = string.Empty;
+        string resultText = string.Empty;
         private void Subsection()
         {
             int length = str.Length;
-            int charle = 80;
-            if (length <= charle)
+            int chunkLength = 80;
+            if (length <= chunkLength)
             {
-                otext = str;
+                chunkText = str;
                 GetTransResult();
                 
             }
@@ -83,32 +83,30 @@ namespace DRABEVIK
                 // Example: 200 characters give count 3, so the loop sends [0,80) and [80,160) and
                 // the last call sends the 40 characters from 160; with exactly 160 characters
                 // count is 2 and the tail chunk is a full 80.
-                int i, count = (int)Math.Ceiling((double)length / charle);
-                string stext;
+                int i, count = (int)Math.Ceiling((double)length / chunkLength);
                 for (i = 0; i < count - 1; i++)
                 {
-                    stext = str.Substring(i * charle, charle);
-                    otext = stext;
+                    chunkText = str.Substring(i * chunkLength, chunkLength);
                     GetTransResult();
                 }
-                stext = str.Substring(i * charle, str.Length - i * charle);
-                otext = stext;
+                chunkText = str.Substring(i * chunkLength, str.Length - i * chunkLength);
                 GetTransResult();
             }
         }
         /// <summary>
-        /// otext holds the chunk GetTransResult sends next; rtext holds that chunk's reply.
+        /// chunkText holds the chunk GetTransResult sends next; chunkResult holds that chunk's
+        /// reply.
         /// </summary>
-        string otext=string.Empty;
-        string rtext=string.Empty;
+        string chunkText=string.Empty;
+        string chunkResult=string.Empty;
         /// <summary>
         /// Unreadable replies to the current chunk so far; GetTransResult asks again at most 3 times.
         /// </summary>
         int retry = 0;
     
         /// <summary>
-        /// Posts otext with the source and target language codes in the query string, reads the Msg
-        /// field of the JSON reply, appends it to textstr and redraws.
+        /// Posts chunkText with the source and target language codes in the query string, reads the
+        /// Msg field of the JSON reply, appends it to resultText and redraws.
         /// </summary>
         private void GetTransResult()
         {
@@ -126,7 +124,7 @@ namespace DRABEVIK
                 // The body is "&text=" followed by the percent-encoded chunk, so "a b" is sent as
                 // "&text=a%20b".
                 builder.Append("&");
-                builder.AppendFormat("text={0}", Uri.EscapeDataString(otext));
+                builder.AppendFormat("text={0}", Uri.EscapeDataString(chunkText));
                 //构造一个Post请求的实体主体
                 byte[] postData = Encoding.UTF8.GetBytes(builder.ToString());
                 // ContentLength must be set to the UTF-8 byte count before the request stream is
@@ -153,7 +151,7 @@ namespace DRABEVIK
                 Console.WriteLine("{0}", ex.Message);
                 // On a failed response the accumulated text is replaced by the error message;
                 // Subsection still goes on to later chunks, whose replies are appended after it.
-                textstr = Param.ResourseUtils.FindResourceKey("Networkexception");
+                resultText = Param.ResourseUtils.FindResourceKey("Networkexception");
                 ShowResult();
                 return;
             }
@@ -166,12 +164,12 @@ namespace DRABEVIK
                 JObject jObject = (JObject)JsonConvert.DeserializeObject(retString);
 
                 // A reply that is not a JSON object, or has no Msg, throws here, and the catch
-                // calls this method again with the same otext, up to 3 times.
-                rtext= jObject["Msg"].ToString() ;
-                Console.WriteLine(">>>{0}", rtext);
+                // calls this method again with the same chunkText, up to 3 times.
+                chunkResult= jObject["Msg"].ToString() ;
+                Console.WriteLine(">>>{0}", chunkResult);
                 
                 retry = 0;
-                textstr += rtext;
+                resultText += chunkResult;
                 ShowResult();
             }
             catch(Exception ex)
@@ -184,7 +182,7 @@ namespace DRABEVIK
                 }
                 // 仍无法读取时按网络异常显示，继续下一段
                 retry = 0;
-                textstr = Param.ResourseUtils.FindResourceKey("Networkexception");
+                resultText = Param.ResourseUtils.FindResourceKey("Networkexception");
                 ShowResult();
             }
             
@@ -192,18 +190,18 @@ namespace DRABEVIK
 
         }
         /// <summary>
-        /// Rebuilds the whole right-hand document from textstr on every call; Dispatcher.Invoke is
-        /// needed because it runs on the worker thread, and it blocks that thread until the UI
+        /// Rebuilds the whole right-hand document from resultText on every call; Dispatcher.Invoke
+        /// is needed because it runs on the worker thread, and it blocks that thread until the UI
         /// thread has drawn.
         /// </summary>
         private void ShowResult()
     {
 
-        Console.WriteLine("---{0}", textstr);
+        Console.WriteLine("---{0}", resultText);
         transRich.Dispatcher.Invoke(new Action(() => {
           
 
-            FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Translation") + "：\n    " + textstr))) { LineHeight = 30 };//限制行间距
+            FlowDocument mFlowDoc = new FlowDocument(new Paragraph(new Run(Param.ResourseUtils.FindResourceKey("Translation") + "：\n    " + resultText))) { LineHeight = 30 };//限制行间距
             transRich.Document = mFlowDoc;
 
         }));
