@@ -42,9 +42,9 @@ namespace DRABEVIK
 		private CountdownEvent count = null;
 		private Task[] task = null;
 
-		private List<string> cities = new List<string>();
+		private List<string> segmentFiles = new List<string>();
 
-		private int a = 0;
+		private int doneCount = 0;
 		private int i = 0;
 		private bool failed = false;
 		/// <summary>
@@ -59,7 +59,7 @@ namespace DRABEVIK
 
 		private bool regstatus = true;
 		private System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
-		private int circulation = 13;
+		private int retryLimit = 13;
 
 
 		private string Settinginifilename = "Setting.ini";
@@ -248,13 +248,13 @@ namespace DRABEVIK
 			{
 				if (i < 10)
 				{
-					cities.Add(FilePath.TempPath + "\\" + "audio00" + i.ToString() + ".wav");
+					segmentFiles.Add(FilePath.TempPath + "\\" + "audio00" + i.ToString() + ".wav");
 				}
 				else if (i < 100)
 				{
-					cities.Add(FilePath.TempPath + "\\" + "audio0" + i.ToString() + ".wav");
+					segmentFiles.Add(FilePath.TempPath + "\\" + "audio0" + i.ToString() + ".wav");
 				}
-				else { cities.Add(FilePath.TempPath + "\\" + "audio" + i.ToString() + ".wav"); }
+				else { segmentFiles.Add(FilePath.TempPath + "\\" + "audio" + i.ToString() + ".wav"); }
 			}
 			if (recogFile.Length == 0)
 			{
@@ -264,7 +264,7 @@ namespace DRABEVIK
 					content1.Visibility = Visibility.Hidden;
 				}));
 
-				MessageBoxResult result = System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Fileparsingerror"), "", MessageBoxButton.OK, MessageBoxImage.Error);
+				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Fileparsingerror"), "", MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 			else
 			{
@@ -303,7 +303,7 @@ namespace DRABEVIK
 						content1.Dispatcher.Invoke(new Action(() => content1.Visibility = Visibility.Hidden));
 						string message = "文本转写完成";
 
-						MessageBoxResult result = System.Windows.MessageBox.Show(message, ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
+						System.Windows.MessageBox.Show(message, ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
 						postThread.Abort();
 						postThread = null;
 					}
@@ -318,41 +318,40 @@ namespace DRABEVIK
 		public class ThreadTest
 		{
 			private STTWindow sTTWindow;
-			private readonly int y;
+			private readonly int index;
 
-			public ThreadTest(STTWindow sTTWindow, int z)
+			public ThreadTest(STTWindow sTTWindow, int index)
 			{
 				this.sTTWindow = sTTWindow;
-				y = z;
+				this.index = index;
 			}
 
 			public void ThreadProc()
 			{
-				sTTWindow.MyHttpRequest(y);
+				sTTWindow.MyHttpRequest(index);
 			}
 		}
 		/// <summary>
 		/// Runs as one pool task per segment; state is the boxed segment index. It retries while
 		/// the reply equals the "Networkexception" text and the connection check passes, up to
-		/// circulation times. With 13 that is 1 + 13 = 14 calls before the segment is marked
+		/// retryLimit times. With 13 that is 1 + 13 = 14 calls before the segment is marked
 		/// failed.
 		/// </summary>
 		private void MyHttpRequest(object state)
 		{
-			int ccircylation = 0;
-			int _state = (int)state;
-			string strresult = string.Empty;
-			string strtext = SttCN.GetStrText(cities[_state]);
+			int retryCount = 0;
+			int index = (int)state;
+			string strtext = SttCN.GetStrText(segmentFiles[index]);
 			if (endStatus)
 			{
 				return;
 			}
 			while (strtext == ResourseUtils.FindResourceKey("Networkexception"))
 			{
-				if (Tool.Internet.IsConnectInternet() && ccircylation < circulation)
+				if (Tool.Internet.IsConnectInternet() && retryCount < retryLimit)
 				{
-					Console.WriteLine(ccircylation);
-					strtext = SttCN.GetStrText(cities[_state]);
+					Console.WriteLine(retryCount);
+					strtext = SttCN.GetStrText(segmentFiles[index]);
 				}
 				else
 				{
@@ -360,7 +359,7 @@ namespace DRABEVIK
 					failed = true;
 					break;
 				}
-				ccircylation++;
+				retryCount++;
 			}
 			if (endStatus)
 			{
@@ -373,12 +372,12 @@ namespace DRABEVIK
 			// A UTF-8 round trip leaves valid text unchanged; unpaired surrogates come back as
 			// U+FFFD.
 			strtext = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(strtext));
-			Console.WriteLine(">>>{0}", _state);
+			Console.WriteLine(">>>{0}", index);
 			// Each task writes only its own slot, so results land in segment order whatever order
 			// the tasks finish in. Unfilled slots are null and concatenate as empty text.
-			recognizedText[_state] = strtext;
+			recognizedText[index] = strtext;
 
-			a++;
+			doneCount++;
 
 			string displaystr = string.Empty;
 			foreach (String l in recognizedText)
@@ -415,11 +414,11 @@ namespace DRABEVIK
 			{
 				richTextBox1.Document.Blocks.Clear();
 				// The leading line break and four spaces indent the first line of the shown text.
-				FlowDocument o = new FlowDocument(new Paragraph(new Run("\r\n" + "    " + text))) { LineHeight = 30 };
+				FlowDocument document = new FlowDocument(new Paragraph(new Run("\r\n" + "    " + text))) { LineHeight = 30 };
 				richTextBox1.Focus();
 				richTextBox1.ScrollToEnd();
-				richTextBox1.Document = o;
-				richTextBox1.CaretPosition = o.ContentEnd;
+				richTextBox1.Document = document;
+				richTextBox1.CaretPosition = document.ContentEnd;
 
 				content1.Dispatcher.Invoke(new Action(() =>
 				{
@@ -451,8 +450,8 @@ namespace DRABEVIK
 		public async void PutObject()
 		{
 
-			string _strtext = await UploadHelp.TransferUploadFile(FilePath.FilePath1, InitialLanguage.Dev_pid);
-			ShowRichText(_strtext);
+			string text = await UploadHelp.TransferUploadFile(FilePath.FilePath1, InitialLanguage.Dev_pid);
+			ShowRichText(text);
 		}
 
 
@@ -477,7 +476,7 @@ namespace DRABEVIK
 					content1.Visibility = Visibility.Hidden;
 				}));
 
-				MessageBoxResult result = System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Fileparsingerror"), "", MessageBoxButton.OK, MessageBoxImage.Error);
+				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Fileparsingerror"), "", MessageBoxButton.OK, MessageBoxImage.Error);
 
 			}
 			else
@@ -558,7 +557,6 @@ namespace DRABEVIK
 		private void TransBtn_Click(object sender, RoutedEventArgs e)
 		{
 			TextRange textrange = new TextRange(richTextBox1.Document.ContentStart, richTextBox1.Document.ContentEnd);
-			string temstr = textrange.Text.Replace("\n", "").Replace("\r", "").Replace(" ", "").Replace("\t", "");
 			this.Visibility = Visibility.Hidden;
 			TransWindow transwindow = new TransWindow(this, textrange.Text);
 			transwindow.Show();
@@ -572,8 +570,7 @@ namespace DRABEVIK
 				content1.Visibility = Visibility.Visible;
 				recognizedText = null;
 				displaytext = string.Empty;
-				FlowDocument _text = richTextBox1.Document;
-				_text.Blocks.Clear();
+				richTextBox1.Document.Blocks.Clear();
 				state = 0;
 				i = 0;
 				canRecognition = false;
@@ -683,7 +680,7 @@ namespace DRABEVIK
 						sw.Close();
 					}
 				}
-				MessageBoxResult result = System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Savesuccessfully"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
+				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Savesuccessfully"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
 			}
 		}
 
@@ -720,13 +717,13 @@ namespace DRABEVIK
 
 		string GetSummarytoken()
 		{
-			string stream = string.Empty;
+			string responseText = string.Empty;
 			TextRange textrange = new TextRange(richTextBox1.Document.ContentStart, richTextBox1.Document.ContentEnd);
 			string temstr = textrange.Text.Trim();
 			if (string.IsNullOrEmpty(temstr))
 			{
 				SummaryEnd();
-				return stream;
+				return responseText;
 			}
 
 			if (iniFileUtils == null)
@@ -754,8 +751,8 @@ namespace DRABEVIK
 				Stream myResponseStream = response.GetResponseStream();
 				using (StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8))
 				{
-					stream = myStreamReader.ReadToEnd();
-					JObject jobresult = (JObject)JsonConvert.DeserializeObject(stream);
+					responseText = myStreamReader.ReadToEnd();
+					JObject jobresult = (JObject)JsonConvert.DeserializeObject(responseText);
 					if (jobresult["code"].ToString() == "200")//成功
 					{
 						// data is parsed again from its text form, so this works whether the
@@ -777,9 +774,9 @@ namespace DRABEVIK
 			{
 				System.Windows.MessageBox.Show(ResourseUtils.FindResourceKey("Unknownerror7"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
 				SummaryEnd();
-				stream = ee.Message;
+				responseText = ee.Message;
 			}
-			return stream;
+			return responseText;
 		}
 
 		// 摘要请求结束（成功或失败）后收起等待提示，按钮恢复可用，可再次摘要
@@ -799,18 +796,18 @@ namespace DRABEVIK
 
 			Dictionary<string, string> paramDic = new Dictionary<string, string>();
 			string path = string.Empty;
-			string pahfname;
+			string fileName;
 			// The name is the "Summary" resource text, a per-second timestamp, then Dev_pid;
 			// ListWindow receives the same name.
-			pahfname = ResourseUtils.FindResourceKey("Summary") + DateTime.Now.ToString("yyyyMMddHHmmss") + InitialLanguage.Dev_pid + ".txt";
-			path = FilePath.TextPath + "\\" + pahfname;
+			fileName = ResourseUtils.FindResourceKey("Summary") + DateTime.Now.ToString("yyyyMMddHHmmss") + InitialLanguage.Dev_pid + ".txt";
+			path = FilePath.TextPath + "\\" + fileName;
 
 			//参数添加
 			paramDic.Add("content", str);
 			paramDic.Add("format", "false");
 			paramDic.Add("language", InitialLanguage.Dev_pid);
 			paramDic.Add("textIs", "false");
-			paramDic.Add("textName", pahfname);
+			paramDic.Add("textName", fileName);
 			//参数序列化
 			string jsonParam = JsonConvert.SerializeObject(paramDic);
 			string responseString = "";
@@ -832,7 +829,6 @@ namespace DRABEVIK
 					}
 
 					JObject jobresult = (JObject)JsonConvert.DeserializeObject(result);
-					string lsstr = "";
 					if (jobresult["code"].ToString() == "200")
 					{
 						JObject job = (JObject)JsonConvert.DeserializeObject(jobresult["data"].ToString());
@@ -858,7 +854,7 @@ namespace DRABEVIK
 						// Hidden, not closed, so this window and its state stay alive behind the
 						// list.
 						this.Hide();
-						ListWindow listWindows = new ListWindow(pahfname);
+						ListWindow listWindows = new ListWindow(fileName);
 						listWindows.Show();
 					}
 					else
@@ -887,11 +883,11 @@ namespace DRABEVIK
 			string strUrl = Properties.Settings.Default.SummaryServer + "/AI/VIPSumUpLg";
 
 			Dictionary<string, string> paramDic = new Dictionary<string, string>();
-			string pahfname;
+			string fileName;
 			string language = "16k_zh";
 			// Maps the GoogleTrans code to the server's language value; any other code keeps
 			// "16k_zh".
-			if (InitialLanguage.GoogleTrans == "cmn-Hans-CN" || InitialLanguage.GoogleTrans == "cmn-Hans-CN")
+			if (InitialLanguage.GoogleTrans == "cmn-Hans-CN")
 			{
 				language = "16k_zh";
 			}
@@ -908,15 +904,15 @@ namespace DRABEVIK
 			string googletrans = InitialLanguage.GoogleTrans;
 			googletrans = googletrans.Substring(googletrans.Length - 2);
 
-			pahfname = "摘要总结" + DateTime.Now.ToString("yyyyMMddHHmmss") + googletrans + ".txt";
-			path = FilePath.TextPath + "\\" + pahfname;
+			fileName = "摘要总结" + DateTime.Now.ToString("yyyyMMddHHmmss") + googletrans + ".txt";
+			path = FilePath.TextPath + "\\" + fileName;
 
 			//参数添加
 			paramDic.Add("content", str);
 			paramDic.Add("format", "false");
 			paramDic.Add("language", language);
 			paramDic.Add("textIs", "false");
-			paramDic.Add("textName", pahfname);
+			paramDic.Add("textName", fileName);
 			//参数序列化
 			string jsonParam = JsonConvert.SerializeObject(paramDic);
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
@@ -927,11 +923,10 @@ namespace DRABEVIK
 			// Sends the body at once instead of first waiting for a 100-Continue reply.
 			request.ServicePoint.Expect100Continue = false;
 			byte[] buffer = Encoding.UTF8.GetBytes(jsonParam);
-			int buffershuzu = buffer.Length;
-			request.ContentLength = buffershuzu;
+			request.ContentLength = buffer.Length;
 			//parse请求体赋值
 			Stream outstream = request.GetRequestStream();
-			outstream.Write(buffer, 0, buffershuzu);
+			outstream.Write(buffer, 0, buffer.Length);
 			outstream.Close();
 
 			string result = "";
@@ -947,7 +942,6 @@ namespace DRABEVIK
 				}
 
 				JObject jobresult = (JObject)JsonConvert.DeserializeObject(result);
-				string lsstr = "";
 				if (jobresult["code"].ToString() == "200")
 				{
 					JObject job = (JObject)JsonConvert.DeserializeObject(jobresult["data"].ToString());
