@@ -21,10 +21,10 @@ namespace DRABEVIK
         private static bool ismain = true;
         MainWindow backWindow = new MainWindow();
         DispatcherTimer timer = new DispatcherTimer();
-        private BitmapImage myBitmapImage1 = new BitmapImage();
-        private int timejump = 5;
-        string down = null;
-        string urll = null;
+        private BitmapImage bitmapImage = new BitmapImage();
+        private int countdown = 5;
+        string picture = null;
+        string linkUrl = null;
         public ADWindow()
         {
             InitializeComponent();
@@ -171,10 +171,10 @@ namespace DRABEVIK
         }
         private void TimerTick(object sender, EventArgs e)
         {
-            if (timejump > 0)
+            if (countdown > 0)
             {
-                timejump--;
-                btn.Content = timejump + "S";
+                countdown--;
+                btn.Content = countdown + "S";
             }
             else
             {
@@ -195,9 +195,8 @@ namespace DRABEVIK
         private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
 
-            string url = urll;
             Uri target;
-            if (Uri.TryCreate(url, UriKind.Absolute, out target)
+            if (Uri.TryCreate(linkUrl, UriKind.Absolute, out target)
                 && (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps))
             {
                 System.Diagnostics.Process.Start(target.AbsoluteUri);
@@ -218,37 +217,37 @@ namespace DRABEVIK
             if (result != "0" && result != null)
             {
                 JObject jsonresult = JObject.Parse(result);
-                down = jsonresult["pic"].ToString();
-                urll = jsonresult["url"].ToString();
-                FilePath.UrlPath = down;
+                picture = jsonresult["pic"].ToString();
+                linkUrl = jsonresult["url"].ToString();
+                FilePath.UrlPath = picture;
                 Console.WriteLine(SystemParameters.WorkArea.Height.ToString() + "+" + SystemParameters.WorkArea.Width.ToString());
             }
             else
             {
-                down = null;
+                picture = null;
                 Random random = new Random();
                 int nd = random.Next(1, 3);
-                urll = nd > 1 ? "https://mall.example/index.html" : "https://shop.example";
+                linkUrl = nd > 1 ? "https://mall.example/index.html" : "https://shop.example";
             }
 
-            if (down == null)
+            if (picture == null)
             {
                 if (File.Exists(FilePath.PhotoPath))
                 {
-                    down = FilePath.PhotoPath;
+                    picture = FilePath.PhotoPath;
                 }
             }
 
-            if (down != null)
+            if (picture != null)
             {
                 //定义图片变量
-                this.myBitmapImage1.BeginInit();
-                this.myBitmapImage1.UriSource = new Uri(down);
-                this.myBitmapImage1.EndInit();
-                image1.Source = this.myBitmapImage1;
-                Console.WriteLine(down);
+                this.bitmapImage.BeginInit();
+                this.bitmapImage.UriSource = new Uri(picture);
+                this.bitmapImage.EndInit();
+                image1.Source = this.bitmapImage;
+                Console.WriteLine(picture);
                 //播放本次广告片段
-                mediaElement.Source = new Uri(down, UriKind.Absolute);
+                mediaElement.Source = new Uri(picture, UriKind.Absolute);
                 mediaElement.Play();
                 //启动跳转倒计时
                 StartCloseTimer();

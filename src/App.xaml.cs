@@ -68,14 +68,14 @@ namespace DRABEVIK
         private void ShowMainWindow(Process process)
         {
             //获取与进程匹配的句柄
-            IntPtr MHandle = process.MainWindowHandle;
+            IntPtr handle = process.MainWindowHandle;
             //IntPtrZero表示没有值
-            if (MHandle != IntPtr.Zero)
+            if (handle != IntPtr.Zero)
             {
                 //传 SW_SHOW 使程序不是最小化
-                ShowWindowAsync(MHandle, App.SW_SHOW);
-                //将MHandle 窗口提至最前
-                SetForegroundWindow(MHandle);
+                ShowWindowAsync(handle, App.SW_SHOW);
+                //将该窗口提至最前
+                SetForegroundWindow(handle);
             }
         }
         //获取程序进程
@@ -107,8 +107,8 @@ namespace DRABEVIK
             //检测Windows窗口客户端是否具有计算机的管理员权限。
 
             WindowsIdentity id = WindowsIdentity.GetCurrent();
-            WindowsPrincipal pricipal = new WindowsPrincipal(id);
-            bool result = pricipal.IsInRole(WindowsBuiltInRole.Administrator);
+            WindowsPrincipal principal = new WindowsPrincipal(id);
+            bool result = principal.IsInRole(WindowsBuiltInRole.Administrator);
             if (!result)
             {
                 // Starts the same assembly file again through the shell with the "runas" verb,

@@ -15,13 +15,13 @@ namespace DRABEVIK
     /// </summary>
     public partial class ListWindow : Window
     {
-        public ObservableCollection<FileList> usersss = new ObservableCollection<FileList>();
+        public ObservableCollection<FileList> fileList = new ObservableCollection<FileList>();
         /// <summary>
         /// The main window the program already holds (hidden while this list shows); Back shows it
         /// again.
         /// </summary>
         MainWindow backWindow = Application.Current.Windows.OfType<MainWindow>().First();
-        string filkename = "";
+        string openFileName = "";
         public ListWindow()
         {
             InitializeComponent();
@@ -37,7 +37,7 @@ namespace DRABEVIK
         public ListWindow(string filename)
         {
             InitializeComponent();
-            this.filkename = filename;
+            this.openFileName = filename;
         }
 
         /// <summary>
@@ -62,31 +62,31 @@ namespace DRABEVIK
 
                 for (int i = 0; i < files.Length; i++)
                 {
-                    FileList users = new FileList();
+                    FileList item = new FileList();
                     // Keeps the text after the last backslash, e.g. "C:\T\a.txt" gives "a.txt".
                     // Only .txt files are listed.
                     int n = files[i].LastIndexOf("\\") + 1;
-                    users.FileName = files[i].Substring(n, files[i].Length - n);
+                    item.FileName = files[i].Substring(n, files[i].Length - n);
                     FileInfo fi = new FileInfo(files[i]);
-                    users.dateStr = fi.LastWriteTime.ToString("yyyy-MM-dd");
-                    users.RecordTime = fi.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
+                    item.dateStr = fi.LastWriteTime.ToString("yyyy-MM-dd");
+                    item.RecordTime = fi.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
                     if (files[i].EndsWith(".txt", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        usersss.Add(users);
+                        fileList.Add(item);
                     }
 
                 }
                 // Bound only when the folder holds files. An empty folder leaves the ListView
                 // without a DataContext.
-                this.DataContext = usersss;
+                this.DataContext = fileList;
             }
             // With a file name given, the transcript opens at once and this list hides.
             // TextWindow's Back makes it visible again.
-            if(filkename!="")
+            if(openFileName!="")
             {
-                TextWindow text = new TextWindow(this, filkename)
+                TextWindow text = new TextWindow(this, openFileName)
                 {
-                    Title = filkename
+                    Title = openFileName
                 };
                 text.Show();
                 this.Visibility = Visibility.Hidden;
@@ -106,8 +106,8 @@ namespace DRABEVIK
 
             // Each row's Delete button inherits its FileList item as DataContext from the item
             // template.
-            FileList user = btn.DataContext as FileList;
-            string path = FilePath.TextPath + "\\" + user.FileName;
+            FileList item = btn.DataContext as FileList;
+            string path = FilePath.TextPath + "\\" + item.FileName;
 
             MessageBoxResult result = MessageBox.Show(DRABEVIK.Param.ResourseUtils.FindResourceKey("ConfirmDelete"), DRABEVIK.Param.ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None, MessageBoxOptions.ServiceNotification);
 
@@ -119,7 +119,7 @@ namespace DRABEVIK
                 }
 
                 // The row is removed after Yes even if the file was already gone from disk.
-                usersss.Remove(user);
+                fileList.Remove(item);
                 ListView.Items.Refresh();
             }
         }
@@ -177,17 +177,17 @@ namespace DRABEVIK
         private void ListViewTask_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // SelectedItem is null when the double click lands outside a row.
-            FileList fileName = ListView.SelectedItem as FileList;
-            if (fileName != null)
+            FileList item = ListView.SelectedItem as FileList;
+            if (item != null)
             {
-                Console.WriteLine("FileName = {0}", fileName.FileName);
-                if (fileName != null)
+                Console.WriteLine("FileName = {0}", item.FileName);
+                if (item != null)
                 {
 
 
-                    TextWindow text = new TextWindow(this, fileName.FileName)
+                    TextWindow text = new TextWindow(this, item.FileName)
                     {
-                        Title = fileName.FileName
+                        Title = item.FileName
                     };
                     text.Show();
                     // Hidden rather than closed so TextWindow's Back can show this same instance

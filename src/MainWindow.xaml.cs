@@ -71,20 +71,20 @@ namespace DRABEVIK
 
             DRABEVIK.Tool.LanguageService.RegisterWindow(this);
             IsChineseSimple();
-            string[] filename = null;
+            string[] tokenLines = null;
             if (!System.IO.File.Exists("token.dat"))
             {
                 accessToken = DRABEVIK.Param.Token.GetStrAccess();
-                filename = System.IO.File.ReadAllLines("token.dat");
+                tokenLines = System.IO.File.ReadAllLines("token.dat");
             }
             else
             {
-                filename = System.IO.File.ReadAllLines("token.dat");
+                tokenLines = System.IO.File.ReadAllLines("token.dat");
                 // Throws if the file has fewer than two lines or a non-numeric second line. A
                 // token is reused only while its expiry is later than now.
-                if (Convert.ToInt32(filename[1]) > Audiodeal.CurrentTimeToSecond())
+                if (Convert.ToInt32(tokenLines[1]) > Audiodeal.CurrentTimeToSecond())
                 {
-                    accessToken = filename[0];
+                    accessToken = tokenLines[0];
                 }
                 else
                 {
@@ -220,7 +220,7 @@ namespace DRABEVIK
             }
             else
             {
-                MessageBoxResult msgResult = MessageBox.Show(DRABEVIK.Param.ResourseUtils.FindResourceKey("Ifthenetworkisabnormal"), "", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(DRABEVIK.Param.ResourseUtils.FindResourceKey("Ifthenetworkisabnormal"), "", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -363,18 +363,17 @@ namespace DRABEVIK
         /// </summary>
         private void ComboBox_Selected(object sender, RoutedEventArgs e)
         {
-            ComboBoxItem cbi1 = (ComboBoxItem)comboBox1.SelectedItem;
-            string langInfo = cbi1.Tag.ToString();
+            ComboBoxItem item = (ComboBoxItem)comboBox1.SelectedItem;
+            string langInfo = item.Tag.ToString();
             string[] info = langInfo.Split('|'); // 例如 "1737|en|English"
             string devPid = info[0]; // 百度语言代码
             string lang = info[1];
-            string GoogleTrans = info[2];
+            string languageKey = info[2];
             InitialLanguage.Dev_pid = devPid;
-            InitialLanguage.RegnitionLanguage = ResourseUtils.FindResourceKey(GoogleTrans);
+            InitialLanguage.RegnitionLanguage = ResourseUtils.FindResourceKey(languageKey);
             InitialLanguage.GoogleTrans = lang;
-            string RegnitionLanguage = InitialLanguage.RegnitionLanguage;
 
-            Console.WriteLine(">>>{0},{1},{2}\n", InitialLanguage.Dev_pid, RegnitionLanguage, InitialLanguage.GoogleTrans);
+            Console.WriteLine(">>>{0},{1},{2}\n", InitialLanguage.Dev_pid, InitialLanguage.RegnitionLanguage, InitialLanguage.GoogleTrans);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -16,16 +16,16 @@ namespace DRABEVIK
     /// </summary>
     public partial class TextWindow : Window
     {
-        ListWindow backWindows;
+        ListWindow backWindow;
         string filename = string.Empty;
         string textpath = string.Empty;
         /// <summary>
         /// path is a file name relative to FilePath.TextPath, not a full path.
         /// </summary>
-        public TextWindow(ListWindow backWindows, string path)
+        public TextWindow(ListWindow backWindow, string path)
         {
             InitializeComponent();
-            this.backWindows = backWindows;
+            this.backWindow = backWindow;
             FileName.Content = path;
 
             filename = path;
@@ -71,11 +71,11 @@ namespace DRABEVIK
                 // Save RichTextBox content to a file
                 TextRange textRange = new TextRange(richTextBox.Document.ContentStart, richTextBox.Document.ContentEnd);
                 // Trim object
-                string RTB = textRange.Text.Trim();
+                string content = textRange.Text.Trim();
 
                 // An editor that is empty after trimming returns here and leaves the file as it
                 // was; only text that will be written replaces it.
-                if (string.IsNullOrEmpty(RTB))
+                if (string.IsNullOrEmpty(content))
                 {
                     return;
 
@@ -83,7 +83,7 @@ namespace DRABEVIK
                 System.IO.File.Delete(textpath);
 
                 // Indents the first line by four spaces, e.g. "abc" becomes "    abc".
-                RTB = "    " + RTB;
+                content = "    " + content;
 
                 string myText = string.Empty;
                 using (MemoryStream mem = new MemoryStream())
@@ -100,7 +100,7 @@ namespace DRABEVIK
                     // writes a byte order mark.
                     using (StreamWriter outputFile = new StreamWriter(textpath, true, Encoding.UTF8))
                     {
-                        outputFile.WriteLine(RTB);
+                        outputFile.WriteLine(content);
                         outputFile.Close();
                     }
                 }
@@ -109,13 +109,13 @@ namespace DRABEVIK
                     // This StreamWriter writes UTF-8 without a byte order mark.
                     using (StreamWriter outputFile = new StreamWriter(textpath))
                     {
-                        outputFile.WriteLine(RTB);
+                        outputFile.WriteLine(content);
 
                         outputFile.Close();
                     }
                 }
 
-                MessageBoxResult msgResult = MessageBox.Show(ResourseUtils.FindResourceKey("Savesuccessfully"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBox.Show(ResourseUtils.FindResourceKey("Savesuccessfully"), ResourseUtils.FindResourceKey("Tips"), MessageBoxButton.OK, MessageBoxImage.Information);
 
             }
 
@@ -167,7 +167,7 @@ namespace DRABEVIK
         private void BackBtn_Click(object sender, RoutedEventArgs e)
         {
             // Shows the same ListWindow again without reloading, so its list stays as it was.
-            backWindows.Visibility = Visibility.Visible;
+            backWindow.Visibility = Visibility.Visible;
             this.Close();
 
         }
